@@ -21,7 +21,7 @@ public class JobTests {
         return output.ToString ();
     }
 
-    int Count (string printed) => Play ().Split (printed).Length - 1;
+    int Count (string printed) => output.ToString ().Split (printed).Length - 1;
 
     Vector3 Hero => level.hero.transform.position;
 
@@ -62,7 +62,7 @@ public class JobTests {
     public void JumpGoesHigherHeldThanTappedForAtMostTheJumpTime () {
         Assert.InRange (Peak ("0 0 1 2"), 0.6f, Peak ("0 0 1 8") - 1);
         Assert.Equal (Peak ("0 0 1 14"), Peak ("0 0 1 40"), 3);
-        Assert.Contains ("Hero: plays jump", Play ());
+        Assert.Contains ("Hero: plays jump", output.ToString ());
     }
 
     [Fact]
