@@ -87,7 +87,7 @@ public class Hero : MonoBehaviour {
 
 
         // Set jump animation
-        bool isFreeFalling = !Physics.CheckCapsule(heroCollider.bounds.center, heroPosition,
+        bool isFreeFalling = !onAnyFloor && !Physics.CheckCapsule(heroCollider.bounds.center, heroPosition,
             0.3f,                           // capsule radius
             groundLayerBitShifted);          // Ground layer mask
 

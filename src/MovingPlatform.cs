@@ -41,7 +41,8 @@ public class MovingPlatform : MonoBehaviour {
     }
 
     void OnCollisionExit (Collision other) {
-        // Clears the flag on any collision exit, including one from an object other than the hero.
-        heroOnPlatform = false;
+        if (other.transform == heroTransform) {
+            heroOnPlatform = false;
+        }
     }
 }

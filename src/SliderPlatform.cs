@@ -62,4 +62,10 @@ public class SliderPlatform : MonoBehaviour {
             }   
         }
     }
+
+    void OnCollisionExit (Collision other) {
+        if (other.transform == heroTransform) {
+            falling = false;
+        }
+    }
 }

@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine: bodies, colliders as boxes along the world's axes, and a
-// physics step that moves the bodies, pushes them out of what they hit and sends contact messages.
+// physics step.
 using System;
 using System.Collections.Generic;
 using System.Linq;
