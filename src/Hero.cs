@@ -11,8 +11,8 @@ public class Hero : MonoBehaviour {
     public bool onSlider = false;
     public bool onMovingPlatform = false;
     public bool onAnyFloor = false;
-    Rigidbody rigidBody = new Rigidbody ();
-    CapsuleCollider heroCollider = new CapsuleCollider ();
+    Rigidbody rigidBody;
+    CapsuleCollider heroCollider;
     Quaternion goalRotation = Quaternion.identity;
     bool jumping = false;
     bool prevOnFloor = true;
