@@ -62,17 +62,17 @@ public class Hero : MonoBehaviour {
         int movingPlatformLayerBitShifted = 1 << movingPlatformLayer;        
 
         // Capsule raycast
-        Vector3 heroPosition = new Vector3 (
+        Vector3 capsuleBottom = new Vector3 (
                                    heroCollider.bounds.center.x, heroCollider.bounds.min.y - 0.1f, heroCollider.bounds.center.z);
         // The capsule runs from the collider centre to 0.1 below its bottom, so a floor just under
         // the feet still counts.
         grounded = Physics.CheckCapsule (
-            heroCollider.bounds.center, heroPosition, 0.1f, groundLayerBitShifted); 
+            heroCollider.bounds.center, capsuleBottom, 0.1f, groundLayerBitShifted); 
         onSlider = Physics.CheckCapsule (
-            heroCollider.bounds.center, heroPosition, 0.02f, sliderLayerBitShifted); 
+            heroCollider.bounds.center, capsuleBottom, 0.02f, sliderLayerBitShifted); 
 
         onMovingPlatform = Physics.CheckCapsule (
-            heroCollider.bounds.center, heroPosition, 0.02f, movingPlatformLayerBitShifted); 
+            heroCollider.bounds.center, capsuleBottom, 0.02f, movingPlatformLayerBitShifted); 
 
         onAnyFloor = grounded || onSlider || onMovingPlatform;
 
@@ -87,7 +87,7 @@ public class Hero : MonoBehaviour {
 
 
         // Set jump animation
-        bool isFreeFalling = !onAnyFloor && !Physics.CheckCapsule(heroCollider.bounds.center, heroPosition,
+        bool isFreeFalling = !onAnyFloor && !Physics.CheckCapsule(heroCollider.bounds.center, capsuleBottom,
             0.3f,                           // capsule radius
             groundLayerBitShifted);          // Ground layer mask
 
