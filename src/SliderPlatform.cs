@@ -24,11 +24,11 @@ public class SliderPlatform : MonoBehaviour {
             if (transform.localPosition.y > bottomYPos) {
                 // Steps down fallSpeed units per second in local space; the last step can go
                 // slightly past bottomYPos.
-                var speed = new Vector3 (0, -fallSpeed * Time.deltaTime, 0);
-                transform.Translate (speed);
+                var step = new Vector3 (0, -fallSpeed * Time.deltaTime, 0);
+                transform.Translate (step);
                 // Moving the hero by the same step keeps it on the platform instead of leaving it
                 // to fall.
-                heroTransform.Translate (speed);
+                heroTransform.Translate (step);
             }
         }
 
