@@ -5,12 +5,12 @@ using Xunit;
 
 // Each test plays a fresh level from typed controls. The stand-in's state is static, so all tests
 // stay in this class, which xunit runs one test at a time.
-public class JobTests {
+public class LevelTests {
 
     Level level = new Level ();
     StringWriter output = new StringWriter ();
 
-    public JobTests () {
+    public LevelTests () {
         Console.SetOut (output);
     }
 
