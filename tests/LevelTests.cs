@@ -134,7 +134,7 @@ public class LevelTests {
         Assert.Equal (heroY - 0.1f, Hero.y, 2);
 
         Play ("0 0 0 30");
-        Assert.True (slider.localPosition.y <= 0.07f);
+        Assert.True (slider.localPosition.y <= level.slider.bottomYPos);
         Assert.Equal (1, Count ("Slider: plays sinking"));
         Assert.Equal (1, Count ("Gate: Raise"));
         Assert.True (Array.TrueForAll (level.slider.sandParticles, sand => sand.isPlaying));
